@@ -6,6 +6,9 @@ namespace Talvotec.Helper.Extensions
 {
     public static class StringExtensions
     {
+        // Slugify's "Cyrillic" code page exists in .NET only once the code-page provider is registered.
+        static StringExtensions() => Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+
         /// <summary>
         /// Indicates whether a specified string is null or an System.String.Empty
         /// string.

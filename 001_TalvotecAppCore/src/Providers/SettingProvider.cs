@@ -10,7 +10,7 @@ using Talvotec.App.Core.Model.Domain;
 using Talvotec.App.Core.Model.Schedule;
 using Talvotec.App.Core.Model.Setting;
 using Talvotec.App.Core.Services;
-using Talvotec.App.Core.Storage;
+using Repository = Talvotec.App.Core.Storage.Repository;
 using static Talvotec.App.Core.Storage.Repository;
 using Talvotec.Helper.Extensions;
 using Xamarin.Essentials;

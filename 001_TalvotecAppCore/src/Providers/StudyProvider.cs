@@ -9,7 +9,7 @@ using Talvotec.App.Core.Helpers;
 using Talvotec.App.Core.Model.Domain;
 using Talvotec.App.Core.Model.Study;
 using Talvotec.App.Core.Services;
-using Talvotec.App.Core.Storage;
+using Repository = Talvotec.App.Core.Storage.Repository;
 using static Talvotec.App.Core.Storage.Repository;
 using Talvotec.Helper.Extensions;
 

@@ -6,8 +6,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using Talvotec.App.Core.Model.Domain;
 using Talvotec.App.Core.Services;
-using Talvotec.App.Core.Storage.Repository;
+using static Talvotec.App.Core.Storage.Repository;
+using Repository = Talvotec.App.Core.Storage.Repository;
 using Talvotec.App.Core.Model.TestResult;
+using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Xamarin.Essentials;
 
@@ -220,7 +222,7 @@ namespace Talvotec.App.Core.Providers
             {
                 TalvotecData.TestResults.Add(courseAbbr, serviceResults);
             }
-            TalvotecData.SaveAppCache();
+            Repository.SaveAppCache();
         }
     }
 }

@@ -1,3 +1,4 @@
+using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -7,7 +8,8 @@ using Talvotec.App.Core.Helpers;
 using Talvotec.App.Core.Model.Domain;
 using Talvotec.App.Core.Model.UserInfo;
 using Talvotec.App.Core.Services;
-using Talvotec.App.Core.Storage.Repository;
+using static Talvotec.App.Core.Storage.Repository;
+using Repository = Talvotec.App.Core.Storage.Repository;
 using Xamarin.Essentials;
 
 namespace Talvotec.App.Core.Providers
@@ -89,7 +91,7 @@ namespace Talvotec.App.Core.Providers
         private void SetRepositoryUserInfo(UserInfoModel userInfo)
         {
             TalvotecData.UserInfo = userInfo;
-            TalvotecData.SaveAppCache();
+            Repository.SaveAppCache();
         }
     }
 }

@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+
+namespace Talvotec.App.Core.Helpers
+{
+    /// <summary>
+    /// The device's own settings and the base addresses of the web services.
+    /// </summary>
+    public static class Settings
+    {
+        private const string DefaultUrl = "http://localhost:5080/";
+
+        public static string ApiUrl => Environment.GetEnvironmentVariable("TALVOTEC_API_URL") ?? DefaultUrl;
+        public static string AppSettingsUrl => Environment.GetEnvironmentVariable("TALVOTEC_APPSETTINGS_URL") ?? DefaultUrl;
+        public static string RoosterFunctionsUrl => Environment.GetEnvironmentVariable("TALVOTEC_ROOSTERFUNCTIONS_URL") ?? DefaultUrl;
+
+        /// <summary>
+        /// Made once and kept in the app's data folder, so every start finds the same cache file.
+        /// </summary>
+        public static Guid DeviceID
+        {
+            get
+            {
+                var folder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+                var path = Path.Combine(folder, "DeviceID");
+                if (File.Exists(path) && Guid.TryParse(File.ReadAllText(path), out var deviceId))
+                    return deviceId;
+                deviceId = Guid.NewGuid();
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(path, deviceId.ToString());
+                return deviceId;
+            }
+        }
+    }
+}
