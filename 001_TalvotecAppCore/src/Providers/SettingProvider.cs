@@ -448,9 +448,9 @@ namespace Talvotec.App.Core.Providers
                 {
                     var migration1SettingInternal = await GetSettingAsync(Source.Internal, "Migration1").ConfigureAwait(false);
                     var migration1SettingExternal = await GetSettingAsync(Source.External, "Migration1").ConfigureAwait(false);
-                    // GetSettingAsync never returns null on the shown paths, so this branch is
-                    // always taken and the conversion below does not run.
-                    if (migration1SettingExternal != null)
+                    // GetSettingAsync gives an empty string for an unset marker: only a written
+                    // marker means the migration has run.
+                    if (!migration1SettingExternal.IsNullOrEmpty())
                     {
                         if (migration1SettingInternal != migration1SettingExternal)
                         {
