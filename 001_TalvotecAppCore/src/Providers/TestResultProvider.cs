@@ -82,8 +82,8 @@ namespace Talvotec.App.Core.Providers
                                 Synchronized = DateTime.UtcNow
                             }).ToList();
 
-                            // Replaces the whole cached list with the latest fetch. Unlike the
-                            // per-course cache, this one is not saved to storage here.
+                            // Replaces the whole cached list with the latest fetch and saves it
+                            // to storage, like the per-course cache.
                             MergeLastTestResultsInCache(results);
                         }
                         break;
@@ -122,11 +122,11 @@ namespace Talvotec.App.Core.Providers
         private void MergeLastTestResultsInCache(List<LastTestResultModel> serviceResults)
         {
             TalvotecData.LastTestResults = serviceResults;
+            Repository.SaveAppCache();
         }
 
         /// <summary>
-        /// Works like GetLastTestResultsAsync, but results are cached per course abbreviation and
-        /// the cache is saved to storage.
+        /// Works like GetLastTestResultsAsync, but results are cached per course abbreviation.
         /// </summary>
         public async Task<List<TestResultModel>> GetTestResultsAsync(Source source, string isat, string courseAbbr)
         {
