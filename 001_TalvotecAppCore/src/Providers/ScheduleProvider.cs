@@ -392,10 +392,10 @@ namespace Talvotec.App.Core.Providers
         /// <returns>ScheduleModel</returns>
         private List<ScheduleModel> GetRepositoryResultsUpcoming(string scheduleId, int limit)
         {
-            // This split has no count, so the id part is only the text between the first and
-            // second hyphen.
+            // Split in two at the first hyphen, as External does: "Class-AB-1" gives "Class" and
+            // "AB-1".
             var scheduleType = scheduleId.Split('-')[0];
-            var schduleSyntax = scheduleId.Split('-')[1];
+            var schduleSyntax = scheduleId.Split('-', 2)[1];
 
             var results = new List<ScheduleModel>();
             switch (scheduleType)
