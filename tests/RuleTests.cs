@@ -46,5 +46,113 @@ namespace Talvotec.Tests
 
             Assert.Equal(new[] { "L1", "L2", "L3" }, cached.Select(x => x.Id));
         }
+
+        [Fact]
+        public async Task Offline_ExternalGivesEmptyResultsAndLeavesTheCache()
+        {
+            var studies = await App.StudyProvider.GetStudiesForUserAsync(Source.External);
+            await App.AppSettingsProvider.GetAppSettingsAsync(Source.External);
+
+            await AppFixture.OfflineAsync(async () =>
+            {
+                Assert.Empty(await App.StudyProvider.GetStudiesForUserAsync(Source.External));
+                Assert.Empty((await App.AppSettingsProvider.GetAppSettingsAsync(Source.External)).Messages);
+                Assert.Empty(await App.ScheduleProvider.GetActivitiesByDayAsync(Source.External, DateTime.Today.AddDays(7)));
+                Assert.Equal("No connection", await App.RoosterFunctionsProvider.RoosterRegisterAndSendMailAsync());
+                Assert.True(await App.SettingProvider.PutSettingAsync("Setting_Test_offline", "written"));
+            });
+
+            Assert.Equal(studies, await App.StudyProvider.GetStudiesForUserAsync(Source.Internal));
+            Assert.NotNull(App.AppSettingsProvider.GetCurrentAppMessages());
+            Assert.Equal("", await App.SettingProvider.GetSettingAsync(Source.External, "Setting_Test_offline"));
+        }
+
+        [Fact]
+        public async Task HttpErrors_AreRethrownOrGivenAsTheBody()
+        {
+            Authentication.Instance.SignedIn("not-issued", DateTimeOffset.UtcNow.AddHours(1), AppFixture.Account);
+            try
+            {
+                var error = await Assert.ThrowsAsync<Refit.ApiException>(() => App.CourseResultProvider.GetCourseResultsAsync(Source.External, "10010"));
+                Assert.Equal(System.Net.HttpStatusCode.Unauthorized, error.StatusCode);
+                Assert.False(await App.SettingProvider.PutSettingAsync("Setting_Test_denied", "x"));
+                var subscription = new Talvotec.App.Core.Services.RoosterFunctionsService(new ServiceInformationFactory());
+                Assert.Equal("{\"msg\":\"Unknown account.\"}", await subscription.RoosterRegisterAndSendMail(Authentication.Instance.AuthHeader, "EN", "nobody@talvotec.nl"));
+            }
+            finally
+            {
+                await AppFixture.SignInAsAsync(AppFixture.Account);
+            }
+        }
+
+        [Fact]
+        public async Task JsonErrors_AreRethrownAndLeaveTheCache()
+        {
+            await App.AppSettingsProvider.GetAppSettingsAsync(Source.External);
+            await AppFixture.SignInAsAsync("s100002@talvotec.nl");
+            try
+            {
+                await Assert.ThrowsAsync<Newtonsoft.Json.JsonSerializationException>(() => App.AppSettingsProvider.GetAppSettingsAsync(Source.External));
+            }
+            finally
+            {
+                await AppFixture.SignInAsAsync(AppFixture.Account);
+            }
+            Assert.True(App.AppSettingsProvider.GetHideContent());
+        }
+
+        [Fact]
+        public async Task ScheduleIds_UnknownPrefixThrowsAndNoHyphenIsDemoMode()
+        {
+            await Assert.ThrowsAsync<ArgumentException>(() => App.ScheduleProvider.GetUpcomingActivitiesAsync(Source.External, "Room-1", 5));
+            await App.ScheduleProvider.GetActivitiesByDayAsync(Source.External, DateTime.Today);
+
+            Assert.Empty(await App.ScheduleProvider.GetUpcomingActivitiesAsync(Source.External, "demo", 5));
+            Assert.Empty(Repository.TalvotecData.Schedule);
+        }
+
+        [Fact]
+        public async Task UpcomingActivities_WithoutALimitStartEightWeeksBack()
+        {
+            var lessons = await App.ScheduleProvider.GetUpcomingActivitiesAsync(Source.External, "Class-T-1A", 0);
+
+            Assert.Equal(new[] { "L4", "L1", "L3" }, lessons.Select(x => x.Id));
+        }
+
+        [Fact]
+        public async Task ChosenSchedules_SaveAddsThenReplacesAndDeleteRemoves()
+        {
+            var settings = App.SettingProvider;
+            var schedule = new Talvotec.App.Core.Model.Setting.SelectedSchedule { Id = "Programmeren", Type = "Course", Color = "#111111", Visible = true };
+            await settings.SaveSettingsSchedule(schedule);
+            schedule.Color = "#222222";
+            schedule.Visible = false;
+            schedule.ShowOnStartpage = true;
+
+            Assert.True(await settings.SaveSettingsSchedule(schedule));
+            var saved = (await settings.GetSettingsSchedule(Source.External)).Where(x => x.Id == "Programmeren").ToList();
+            Assert.Equal(("#222222", false, true), (Assert.Single(saved).Color, saved[0].Visible, saved[0].ShowOnStartpage));
+
+            Assert.True(await settings.DeleteSettingsSchedule(schedule));
+            Assert.DoesNotContain(await settings.GetSettingsSchedule(Source.External), x => x.Id == "Programmeren");
+            // The flags of a schedule without them read as unset: no colour, hidden, not on the start page.
+            var statistiek = (await settings.GetSettingsSchedule(Source.Internal)).Single(x => x.Id == "Statistiek");
+            Assert.Equal(("", false), (statistiek.Color, statistiek.Visible));
+            Assert.False((await settings.GetSettingsScheduleVisbility(Source.Internal))["Course-Statistiek"]);
+        }
+
+        [Fact]
+        public async Task SelectableSchedules_AreFetchedWhenForcedOrADayOld()
+        {
+            var schedules = App.ScheduleProvider;
+            await schedules.GetSelectableSchedulesAsync(Source.External, forceExternal: true);
+
+            Assert.Empty(await schedules.GetSelectableSchedulesAsync(Source.External));
+            Assert.Equal(3, (await schedules.GetSelectableSchedulesAsync(Source.Internal)).Count);
+
+            Repository.TalvotecData.SelectableSchedulesLastUpdate = DateTime.Now.AddDays(-1).AddMinutes(-1);
+            Assert.Equal(3, (await schedules.GetSelectableSchedulesAsync(Source.External)).Count);
+            Assert.True(Repository.TalvotecData.SelectableSchedulesLastUpdate > DateTime.Now.AddMinutes(-1));
+        }
     }
 }
