@@ -24,7 +24,7 @@ namespace Talvotec.App.Forms.Droid
     /// Handling screen size and orientation changes here keeps the activity, and the loaded Forms
     /// app, alive on rotation.
     /// </summary>
-    [Activity(Label = "Talvotec", Icon = "@drawable/icon", Theme = "@style/MyTheme", MainLauncher = false, ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation)]
+    [Activity(Label = "Talvotec", Icon = "@drawable/icon", Theme = "@style/MyTheme", MainLauncher = true, ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation)]
     public class MainActivity : FormsAppCompatActivity
     {
         public static MainActivity Instance;

@@ -15,6 +15,13 @@ namespace Talvotec.App.Core.Helpers
         public static string RoosterFunctionsUrl => Environment.GetEnvironmentVariable("TALVOTEC_ROOSTERFUNCTIONS_URL") ?? DefaultUrl;
 
         /// <summary>
+        /// The app's registration for the sign-in (placeholders); the Android manifest's MSAL
+        /// redirect scheme is "msal" followed by the client id.
+        /// </summary>
+        public const string MsalClientId = "00000000-0000-0000-0000-000000000000";
+        public static readonly string[] MsalScopes = { "api://00000000-0000-0000-0000-000000000000/access_as_user" };
+
+        /// <summary>
         /// Made once and kept in the app's data folder, so every start finds the same cache file.
         /// </summary>
         public static Guid DeviceID
