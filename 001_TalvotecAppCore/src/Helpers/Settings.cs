@@ -22,21 +22,26 @@ namespace Talvotec.App.Core.Helpers
         public static readonly string[] MsalScopes = { "api://00000000-0000-0000-0000-000000000000/access_as_user" };
 
         /// <summary>
+        /// The app's data folder, which holds the device id and the cache files.
+        /// </summary>
+        public static string DataFolder => Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+
+        private static readonly Lazy<Guid> _deviceId = new Lazy<Guid>(LoadOrCreateDeviceID);
+
+        /// <summary>
         /// Made once and kept in the app's data folder, so every start finds the same cache file.
         /// </summary>
-        public static Guid DeviceID
+        public static Guid DeviceID => _deviceId.Value;
+
+        private static Guid LoadOrCreateDeviceID()
         {
-            get
-            {
-                var folder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                var path = Path.Combine(folder, "DeviceID");
-                if (File.Exists(path) && Guid.TryParse(File.ReadAllText(path), out var deviceId))
-                    return deviceId;
-                deviceId = Guid.NewGuid();
-                Directory.CreateDirectory(folder);
-                File.WriteAllText(path, deviceId.ToString());
+            var path = Path.Combine(DataFolder, "DeviceID");
+            if (File.Exists(path) && Guid.TryParse(File.ReadAllText(path), out var deviceId))
                 return deviceId;
-            }
+            deviceId = Guid.NewGuid();
+            Directory.CreateDirectory(DataFolder);
+            File.WriteAllText(path, deviceId.ToString());
+            return deviceId;
         }
     }
 }

@@ -1,6 +1,6 @@
-using System;
 using System.IO;
 using Newtonsoft.Json;
+using Talvotec.App.Core.Helpers;
 using Talvotec.App.Core.Interfaces;
 using Talvotec.App.Core.Storage;
 using Xamarin.Forms;
@@ -13,8 +13,7 @@ namespace Talvotec.App.Core.Storage
     /// </summary>
     public class CacheIO : ICacheIO
     {
-        private static string PathOf(string filename) =>
-            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), filename);
+        private static string PathOf(string filename) => Path.Combine(Settings.DataFolder, filename);
 
         public bool Exists(string filename)
         {
@@ -28,7 +27,7 @@ namespace Talvotec.App.Core.Storage
 
         public void Save(string filename, string data)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(PathOf(filename)));
+            Directory.CreateDirectory(Settings.DataFolder);
             File.WriteAllText(PathOf(filename), data);
         }
     }
