@@ -39,7 +39,7 @@ namespace Talvotec.Stubs.Backend
     public class Backend
     {
         private readonly JsonObject _data;
-        private readonly ConcurrentDictionary<string, (string Account, DateTimeOffset ExpiresOn)> _tokens = new();
+        private readonly ConcurrentDictionary<string, DateTimeOffset> _tokens = new();
         private readonly ConcurrentDictionary<string, ConcurrentDictionary<string, string>> _settings = new();
         private readonly ConcurrentDictionary<string, bool> _subscriptions = new();
 
@@ -108,7 +108,7 @@ namespace Talvotec.Stubs.Backend
 
             app.MapPost("/api/RoosterRegisterAndSendMail", (string culture, string userId) =>
             {
-                var person = Array("persons").FirstOrDefault(x => (string)x["account"] == userId);
+                var person = PersonWithAccount(userId);
                 if (person == null)
                     return Results.NotFound(new { msg = culture == "NL" ? "Onbekend account." : "Unknown account." });
                 if (!_subscriptions.TryAdd(userId, true))
@@ -123,18 +123,18 @@ namespace Talvotec.Stubs.Backend
         private async Task<IResult> Token(HttpRequest request)
         {
             var account = (string)(await JsonNode.ParseAsync(request.Body))?["account"];
-            if (account == null || !Array("persons").Any(x => (string)x["account"] == account))
+            if (account == null || PersonWithAccount(account) == null)
                 return Results.Unauthorized();
             var token = Convert.ToHexString(RandomNumberGenerator.GetBytes(32));
             var expiresOn = DateTimeOffset.UtcNow.AddHours(1);
-            _tokens[token] = (account, expiresOn);
+            _tokens[token] = expiresOn;
             return Json(new JsonObject { ["accessToken"] = token, ["expiresOn"] = expiresOn, ["account"] = account });
         }
 
         private bool Authorized(HttpRequest request)
         {
             var header = request.Headers.Authorization.ToString();
-            return header.StartsWith("Bearer ") && _tokens.TryGetValue(header.Substring(7), out var issued) && issued.ExpiresOn > DateTimeOffset.UtcNow;
+            return header.StartsWith("Bearer ") && _tokens.TryGetValue(header.Substring(7), out var expiresOn) && expiresOn > DateTimeOffset.UtcNow;
         }
 
         /// <summary>
@@ -161,9 +161,11 @@ namespace Talvotec.Stubs.Backend
 
         private static JsonObject Setting(string key, string value) => new() { ["key"] = key, ["value"] = value };
 
-        private IEnumerable<JsonNode> Array(string name) => _data[name]?.AsArray() ?? new JsonArray();
+        private IEnumerable<JsonNode> Array(string name) => Items(_data, name);
 
-        private static IEnumerable<JsonNode> Items(JsonNode person, string name) => person[name]?.AsArray() ?? new JsonArray();
+        private JsonNode PersonWithAccount(string account) => Array("persons").FirstOrDefault(x => (string)x["account"] == account);
+
+        private static IEnumerable<JsonNode> Items(JsonNode node, string name) => node[name]?.AsArray() ?? new JsonArray();
 
         private IEnumerable<JsonNode> Lessons() => Array("lessons");
 
