@@ -22,7 +22,11 @@ namespace Talvotec.Tests
     {
         public const string Account = "s100001@talvotec.nl";
 
-        public string DataFolder { get; } = Path.Combine(Path.GetTempPath(), "talvotec-tests-" + Guid.NewGuid().ToString("N"));
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "talvotec-tests-" + Guid.NewGuid().ToString("N"));
+        /// <summary>
+        /// The App's local data folder, which does not exist before the App starts, as for a new user.
+        /// </summary>
+        public string DataFolder => Path.Combine(_folder, "data");
         public Talvotec.App.Forms.App App { get; private set; }
         public bool SignedInAtStart { get; private set; }
         private WebApplication _backend;
@@ -45,8 +49,8 @@ namespace Talvotec.Tests
                 lesson["eindtijd"] = (long)day.Add(TimeSpan.Parse((string)lesson["till"])).GetUnixEpoch();
                 lesson["roosterdatum"] = day.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
             }
-            Directory.CreateDirectory(DataFolder);
-            var dataFile = Path.Combine(DataFolder, "backend.json");
+            Directory.CreateDirectory(_folder);
+            var dataFile = Path.Combine(_folder, "backend.json");
             File.WriteAllText(dataFile, data.ToJsonString());
             _backend = Stubs.Backend.Program.Create(dataFile, new[] { "--urls", url });
             await _backend.StartAsync();

@@ -33,6 +33,7 @@ namespace Talvotec.Tests
         {
             Assert.True(_fixture.SignedInAtStart);
             Assert.StartsWith("App: ", await App.SettingProvider.GetSettingAsync(Source.External, "Migration1"));
+            Assert.Equal(Settings.DeviceID.ToString(), File.ReadAllText(Path.Combine(_fixture.DataFolder, "DeviceID")));
             Assert.True(File.Exists(Path.Combine(_fixture.DataFolder, $"{Settings.DeviceID}.json")));
         }
 

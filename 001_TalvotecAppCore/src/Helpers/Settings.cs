@@ -22,9 +22,9 @@ namespace Talvotec.App.Core.Helpers
         public static readonly string[] MsalScopes = { "api://00000000-0000-0000-0000-000000000000/access_as_user" };
 
         /// <summary>
-        /// The app's data folder, which holds the device id and the cache files.
+        /// The app's data folder, which holds the device id and the cache files; made when it is missing.
         /// </summary>
-        public static string DataFolder => Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+        public static string DataFolder => Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
 
         private static readonly Lazy<Guid> _deviceId = new Lazy<Guid>(LoadOrCreateDeviceID);
 
@@ -39,7 +39,6 @@ namespace Talvotec.App.Core.Helpers
             if (File.Exists(path) && Guid.TryParse(File.ReadAllText(path), out var deviceId))
                 return deviceId;
             deviceId = Guid.NewGuid();
-            Directory.CreateDirectory(DataFolder);
             File.WriteAllText(path, deviceId.ToString());
             return deviceId;
         }

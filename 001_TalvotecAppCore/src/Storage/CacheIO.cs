@@ -27,7 +27,6 @@ namespace Talvotec.App.Core.Storage
 
         public void Save(string filename, string data)
         {
-            Directory.CreateDirectory(Settings.DataFolder);
             File.WriteAllText(PathOf(filename), data);
         }
     }
