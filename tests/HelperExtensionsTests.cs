@@ -36,6 +36,8 @@ namespace Talvotec.Tests
         {
             Assert.Equal(new[] { "Class-AB", "1" }, StringExtensions.Split("Class-AB-1", "-", 2));
             Assert.Equal(new[] { "", "" }, StringExtensions.Split("Class", "-", 1));
+            // The separator is plain text, not a pattern.
+            Assert.Equal(new[] { "a.b", "c" }, StringExtensions.Split("a.b.c", ".", 2));
         }
 
         [Fact]

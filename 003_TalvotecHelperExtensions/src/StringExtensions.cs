@@ -26,9 +26,8 @@ namespace Talvotec.Helper.Extensions
         {
             int foundIndex = -1;
 
-            // The find text is used as a regular expression, so characters such as "." or "("
-            // carry regex meaning.
-            MatchCollection matches = ignoreCase ? Regex.Matches(source, find, RegexOptions.IgnoreCase) : Regex.Matches(source, find, RegexOptions.None);
+            // The find text is escaped, so characters such as "." or "(" match themselves.
+            MatchCollection matches = ignoreCase ? Regex.Matches(source, Regex.Escape(find), RegexOptions.IgnoreCase) : Regex.Matches(source, Regex.Escape(find), RegexOptions.None);
 
             // An occurrence of zero or less is not guarded and fails on the index lookup. An
             // occurrence beyond the match count yields -1.
@@ -87,8 +86,7 @@ namespace Talvotec.Helper.Extensions
             if (indexOf >= 0)
             {
                 result[0] = source.Substring(0, indexOf);
-                // The second part skips the separator by its literal length, which can differ from
-                // the regex match length.
+                // The second part skips the separator by its length.
                 result[1] = source.Substring(indexOf + seperator.Length);
             }
             else
