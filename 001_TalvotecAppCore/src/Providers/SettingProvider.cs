@@ -171,8 +171,8 @@ namespace Talvotec.App.Core.Providers
         }
 
         /// <summary>
-        /// The color, visibility and start-page lookups for each schedule run concurrently, while
-        /// the schedules themselves are handled one after another. Only the exact string "true"
+        /// The color, visibility and start-page lookups run one after another, since each one
+        /// writes the shared settings cache and saves it. Only the exact string "true"
         /// counts as true, so an empty or missing value reads as false.
         /// </summary>
         public async Task<List<SelectedSchedule>> GetSettingsSchedule(Source source)
@@ -189,19 +189,17 @@ namespace Talvotec.App.Core.Providers
                     {
                         var id = selectedSchedule.Type + "-" + selectedSchedule.Id;
                         var colorSettingId = "Setting_Activity_activityColor_" + id;
-                        var colorTask = GetSettingAsync(source, colorSettingId);
+                        var color = await GetSettingAsync(source, colorSettingId).ConfigureAwait(false);
 
                         var visibleSettingId = "Setting_Activity_showActivity_" + id;
-                        var visibleTask = GetSettingAsync(source, visibleSettingId);
+                        var visible = await GetSettingAsync(source, visibleSettingId).ConfigureAwait(false);
 
                         var showUpcomingActivitySettingId = "Setting_Activity_showUpcomingActivity_" + id;
-                        var showUpcomingTask = GetSettingAsync(source, showUpcomingActivitySettingId);
+                        var showUpcoming = await GetSettingAsync(source, showUpcomingActivitySettingId).ConfigureAwait(false);
 
-                        await Task.WhenAll(colorTask, visibleTask, showUpcomingTask).ConfigureAwait(false);
-
-                        selectedSchedule.Color = colorTask.Result;
-                        selectedSchedule.Visible = visibleTask.Result == "true";
-                        selectedSchedule.ShowOnStartpage = showUpcomingTask.Result == "true";
+                        selectedSchedule.Color = color;
+                        selectedSchedule.Visible = visible == "true";
+                        selectedSchedule.ShowOnStartpage = showUpcoming == "true";
                     }
                 }
             }
@@ -464,14 +462,15 @@ namespace Talvotec.App.Core.Providers
                     if (!json.IsNullOrEmpty())
                     {
                         var settings = JsonConvert.DeserializeObject<List<SelectedSchedule>>(json);
+                        success = settings.Count > 0;
                         foreach (var schedule in settings)
                         {
                             var scheduleId = schedule.Type + "-" + schedule.Id;
                             var upcomingActivitySettingId = "Setting_Activity_showUpcomingActivity_" + scheduleId;
                             // Every schedule is reset to false first, so only the old start-page
-                            // schedule ends up true. success keeps only the result of the last
-                            // write in this loop.
-                            success = await PutSettingAsync(upcomingActivitySettingId, "false").ConfigureAwait(false);
+                            // schedule ends up true. One failed write in this loop fails the
+                            // migration.
+                            success &= await PutSettingAsync(upcomingActivitySettingId, "false").ConfigureAwait(false);
                         }
                         var settingId = "Setting_Activity_showUpcomingActivity_" + onStartpageScheduleId;
                         success = success && await PutSettingAsync(settingId, "true").ConfigureAwait(false);
