@@ -47,7 +47,7 @@ namespace Talvotec.Tests
                 var day = DateTime.Today.AddDays((int)lesson["day"]);
                 lesson["starttijd"] = (long)day.Add(TimeSpan.Parse((string)lesson["from"])).GetUnixEpoch();
                 lesson["eindtijd"] = (long)day.Add(TimeSpan.Parse((string)lesson["till"])).GetUnixEpoch();
-                lesson["roosterdatum"] = day.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
+                lesson["roosterdatum"] = day.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
             }
             Directory.CreateDirectory(_folder);
             var dataFile = Path.Combine(_folder, "backend.json");

@@ -68,10 +68,12 @@ namespace Talvotec.Tests
             var news = await App.NewsProvider.GetNewsItemsAsync(Source.External, NewsType.NewsItem, 10);
             var announcements = await App.NewsProvider.GetNewsItemsAsync(Source.Internal, NewsType.Announcement, 10);
 
-            Assert.Equal("n1", Assert.Single(news).Id);
+            Assert.Equal(new[] { "n1", "n4" }, news.Select(x => x.Id));
             Assert.Equal("<p>Tekst</p>", news[0].Content);
+            // An item without an end date does not end.
+            Assert.Equal(DateTime.MaxValue, news[1].EndDate);
             Assert.Equal("n2", Assert.Single(announcements).Id);
-            Assert.Equal(1, App.NewsProvider.GetNumberOfCurrentNewsItems(NewsType.NewsItem));
+            Assert.Equal(2, App.NewsProvider.GetNumberOfCurrentNewsItems(NewsType.NewsItem));
             Assert.Equal(1, App.NewsProvider.GetNumberOfCurrentNewsItems(NewsType.Announcement));
         }
 
@@ -98,6 +100,9 @@ namespace Talvotec.Tests
             Assert.Equal(new[] { "L1", "L2" }, lessons.Select(x => x.Id));
             Assert.Equal(DateTime.Today.AddDays(1).AddHours(9), lessons[0].Starttijd);
             Assert.Equal("J. de Vries, A. Jansen", lessons[0].Docent);
+            // The limit reaches the service as $top; zero gives them all.
+            Assert.Equal(new[] { "L1" }, (await App.ScheduleProvider.GetUpcomingActivitiesAsync(Source.External, "Class-T-1A", 1)).Select(x => x.Id));
+            Assert.Equal(new[] { "L1", "L2", "L3" }, (await App.ScheduleProvider.GetUpcomingActivitiesAsync(Source.External, new List<string> { "Class-T-1A", "Course-Statistiek" }, 0)).Select(x => x.Id));
         }
 
         [Fact]

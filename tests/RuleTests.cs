@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Talvotec.App.Core.Enum;
@@ -45,6 +46,7 @@ namespace Talvotec.Tests
             var cached = await App.ScheduleProvider.GetUpcomingActivitiesAsync(Source.Internal, ids, 10);
 
             Assert.Equal(new[] { "L1", "L2", "L3" }, cached.Select(x => x.Id));
+            Assert.Equal(new[] { "L1", "L3" }, (await App.ScheduleProvider.GetUpcomingActivitiesAsync(Source.Internal, "Class-T-1A", 0)).Select(x => x.Id));
         }
 
         [Fact]
@@ -68,16 +70,17 @@ namespace Talvotec.Tests
         }
 
         [Fact]
-        public async Task HttpErrors_AreRethrownOrGivenAsTheBody()
+        public async Task HttpErrors_AreRethrownAndAFailedWriteIsFalse()
         {
-            Authentication.Instance.SignedIn("not-issued", DateTimeOffset.UtcNow.AddHours(1), AppFixture.Account);
+            Authentication.Instance.SignedIn("not-issued", DateTimeOffset.UtcNow.AddHours(1), "nobody@talvotec.nl");
             try
             {
                 var error = await Assert.ThrowsAsync<Refit.ApiException>(() => App.CourseResultProvider.GetCourseResultsAsync(Source.External, "10010"));
                 Assert.Equal(System.Net.HttpStatusCode.Unauthorized, error.StatusCode);
                 Assert.False(await App.SettingProvider.PutSettingAsync("Setting_Test_denied", "x"));
-                var subscription = new Talvotec.App.Core.Services.RoosterFunctionsService(new ServiceInformationFactory());
-                Assert.Equal("{\"msg\":\"Unknown account.\"}", await subscription.RoosterRegisterAndSendMail(Authentication.Instance.AuthHeader, "EN", "nobody@talvotec.nl"));
+                // Neither the app settings nor the subscription pass an error body off as their answer.
+                Assert.Equal(System.Net.HttpStatusCode.NotFound, (await Assert.ThrowsAsync<Refit.ApiException>(() => App.AppSettingsProvider.GetAppSettingsAsync(Source.External))).StatusCode);
+                Assert.Equal(System.Net.HttpStatusCode.NotFound, (await Assert.ThrowsAsync<Refit.ApiException>(() => App.RoosterFunctionsProvider.RoosterRegisterAndSendMailAsync())).StatusCode);
             }
             finally
             {
@@ -86,19 +89,44 @@ namespace Talvotec.Tests
         }
 
         [Fact]
-        public async Task JsonErrors_AreRethrownAndLeaveTheCache()
+        public async Task JsonErrors_AreRethrownAndLeaveTheCacheAndAnEmptyAnswerIsNoAppSettings()
         {
             await App.AppSettingsProvider.GetAppSettingsAsync(Source.External);
             await AppFixture.SignInAsAsync("s100002@talvotec.nl");
             try
             {
                 await Assert.ThrowsAsync<Newtonsoft.Json.JsonSerializationException>(() => App.AppSettingsProvider.GetAppSettingsAsync(Source.External));
+                Assert.True(App.AppSettingsProvider.GetHideContent());
+
+                await AppFixture.SignInAsAsync("s100003@talvotec.nl");
+                Assert.Empty((await App.AppSettingsProvider.GetAppSettingsAsync(Source.External)).Messages);
+                Assert.False(App.AppSettingsProvider.GetHideContent());
+                Assert.Null(App.AppSettingsProvider.GetCurrentAppMessages());
             }
             finally
             {
                 await AppFixture.SignInAsAsync(AppFixture.Account);
             }
-            Assert.True(App.AppSettingsProvider.GetHideContent());
+        }
+
+        [Fact]
+        public async Task Dates_AreReadAsIsoDatesWhateverTheDeviceCalendar()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            try
+            {
+                Assert.Equal(new DateTime(2026, 11, 1), (await App.CourseResultProvider.GetCourseResultsAsync(Source.External, "10010"))[0].TestDate);
+                Assert.Equal(new DateTime(2026, 11, 1), (await App.TestResultProvider.GetLastTestResultsAsync(Source.External, 3))[1].Date);
+                Assert.Equal(new DateTime(2026, 11, 1), (await App.TestResultProvider.GetTestResultsAsync(Source.External, "10010", "PRG"))[1].TestDate);
+                Assert.Equal(new[] { "L1", "L2" }, (await App.ScheduleProvider.GetActivitiesByDayAsync(Source.External, DateTime.Today.AddDays(1))).Select(x => x.Id));
+                var news = await App.NewsProvider.GetNewsItemsAsync(Source.External, NewsType.NewsItem, 10);
+                Assert.Equal(new DateTime(2026, 12, 3), news.Single(x => x.Id == "n4").PublicationDate);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -142,12 +170,14 @@ namespace Talvotec.Tests
         }
 
         [Fact]
-        public async Task SelectableSchedules_AreFetchedWhenForcedOrADayOld()
+        public async Task SelectableSchedules_AreFetchedWhenForcedOrADayOldAndElseAreTheCachedOnes()
         {
             var schedules = App.ScheduleProvider;
             await schedules.GetSelectableSchedulesAsync(Source.External, forceExternal: true);
+            var fetched = Repository.TalvotecData.SelectableSchedulesLastUpdate;
 
-            Assert.Empty(await schedules.GetSelectableSchedulesAsync(Source.External));
+            Assert.Equal(3, (await schedules.GetSelectableSchedulesAsync(Source.External)).Count);
+            Assert.Equal(fetched, Repository.TalvotecData.SelectableSchedulesLastUpdate);
             Assert.Equal(3, (await schedules.GetSelectableSchedulesAsync(Source.Internal)).Count);
 
             Repository.TalvotecData.SelectableSchedulesLastUpdate = DateTime.Now.AddDays(-1).AddMinutes(-1);

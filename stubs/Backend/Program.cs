@@ -90,7 +90,7 @@ namespace Talvotec.Stubs.Backend
             v2.MapGet("/Persons/{userId}/Studies/{isat}/Courseresults", (string userId, string isat) => WithPerson(userId, person =>
                 ListJson(Items(person, "courseResults").Where(x => (string)x["WH_study"]?["isatcode"] == isat))));
             v2.MapGet("/Persons/{userId}/News", (string userId, bool onlyNotExpired) => WithPerson(userId, person =>
-                ListJson(Items(person, "news").Where(x => !onlyNotExpired || DateTime.Parse((string)x["WH_endDate"], CultureInfo.InvariantCulture) >= DateTime.Now))));
+                ListJson(Items(person, "news").Where(x => !onlyNotExpired || x["WH_endDate"] == null || DateTime.Parse((string)x["WH_endDate"], CultureInfo.InvariantCulture) >= DateTime.Now))));
 
             v2.MapGet("/Persons/{userId}/Settings", (string userId) =>
                 ListJson(SettingsOf(userId).OrderBy(x => x.Key).Select(x => Setting(x.Key, x.Value))));
@@ -103,8 +103,9 @@ namespace Talvotec.Stubs.Backend
                 return Json(Setting(settingId, value));
             });
 
+            // A person without app settings gets an empty body.
             app.MapGet("/appsettings/{userId}", (string userId) => WithPerson(userId, person =>
-                Json(person["appSettings"]?.DeepClone() ?? new JsonObject { ["Messages"] = new JsonArray(), ["HideContent"] = false })));
+                person["appSettings"] is JsonNode settings ? Json(settings.DeepClone()) : Results.Text(string.Empty)));
 
             app.MapPost("/api/RoosterRegisterAndSendMail", (string culture, string userId) =>
             {
@@ -138,17 +139,14 @@ namespace Talvotec.Stubs.Backend
         }
 
         /// <summary>
-        /// The lessons ending after the $filter's time, by start time, cut to $top. Refit sends the
-        /// app's {query} URL-encoded ("%24top%3D5"), so the whole query string is decoded first.
+        /// The lessons ending after the $filter's time, by start time, cut to $top.
         /// </summary>
         private static IEnumerable<JsonNode> LessonsAfter(HttpRequest request, IEnumerable<JsonNode> lessons)
         {
-            var query = Uri.UnescapeDataString(request.QueryString.Value ?? string.Empty);
-            var from = Regex.Match(query, @"eindtijd gt (\d+)L");
-            var top = Regex.Match(query, @"\$top=(\d+)");
+            var from = Regex.Match(request.Query["$filter"].ToString(), @"eindtijd gt (\d+)L");
             var result = lessons.Where(x => !from.Success || (long)x["eindtijd"] > long.Parse(from.Groups[1].Value))
                 .OrderBy(x => (long)x["starttijd"]);
-            return top.Success ? result.Take(int.Parse(top.Groups[1].Value)) : result;
+            return int.TryParse(request.Query["$top"], out var top) ? result.Take(top) : result;
         }
 
         private IResult WithPerson(string userId, Func<JsonNode, IResult> answer)

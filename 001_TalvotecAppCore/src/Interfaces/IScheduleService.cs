@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using Refit;
 
@@ -14,11 +15,13 @@ namespace Talvotec.App.Core.Interfaces {
 
         /// <summary>
         /// The L suffix marks fromTime as a long literal; filtering on end time keeps lessons
-        /// already in progress.
+        /// already in progress. The query is sent unescaped, so its extra options ("$top=5") apply.
         /// </summary>
+        [QueryUriFormat(UriFormat.Unescaped)]
         [Get("/v2/Klas/{classId}/Les?$orderby=starttijd&$filter=eindtijd gt {fromTime}L&{query}")]
         Task<string> GetClassActivities([Header("Authorization")] string authHeader, string classId, long fromTime, string query);
 
+        [QueryUriFormat(UriFormat.Unescaped)]
         [Get("/v2/Vak/{courseId}/Les?$orderby=starttijd&$filter=eindtijd gt {fromTime}L&{query}")]
         Task<string> GetCourseActivities([Header("Authorization")] string authHeader, string courseId, long fromTime, string query);
 

@@ -48,14 +48,11 @@ namespace Talvotec.App.Core.Providers
                         if (Connectivity.NetworkAccess == NetworkAccess.Internet &&
                             Authentication.Instance.Valid)
                         {
-                            // The service can return an HTTP error body instead of settings; it is
-                            // still passed to the deserializer below.
                             json = await _appSettingService.GetAppSettings(Authentication.Instance.LoggedInUser)
                                 .ConfigureAwait(false);
 
-                            // An empty or "null" body deserializes to null, which then replaces
-                            // the cached settings.
-                            settings = JsonConvert.DeserializeObject<AppSettings>(json);
+                            // An empty or "null" body means no app settings.
+                            settings = JsonConvert.DeserializeObject<AppSettings>(json) ?? new AppSettings();
                             OverrideCache(settings);
 
                             // Reads back from the repository so the caller gets the very instance

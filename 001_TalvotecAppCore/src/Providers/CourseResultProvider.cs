@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Talvotec.App.Core.Enum;
 using Talvotec.App.Core.Helpers;
@@ -61,7 +62,7 @@ namespace Talvotec.App.Core.Providers
                                         CourseAbbreviation = x.course.abbr,
                                         CourseEcts = x.course.ects,
                                         Final = x.WH_final,
-                                        TestDate = x.WH_testdate != null ? (DateTime?)DateTime.Parse(x.WH_testdate) : null,
+                                        TestDate = x.WH_testdate != null ? (DateTime?)DateTime.Parse(x.WH_testdate, CultureInfo.InvariantCulture) : null,
                                         Isat = isat,
                                         Passed = x.passed,
                                         HasResult = x.WH_hasresult,

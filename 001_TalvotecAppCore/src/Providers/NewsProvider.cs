@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Talvotec.App.Core.Enum;
 using Talvotec.App.Core.Helpers;
@@ -51,9 +52,9 @@ namespace Talvotec.App.Core.Providers
                                 // The backend returns both kinds in one response, so one fetch
                                 // refreshes the cache for news and announcements alike.
                                 json = await _newsService.GetNewsItems(Authentication.Instance.AuthHeader, Authentication.Instance.LoggedInUser, LocalizationHelper.GetDeviceLanguage(), true).ConfigureAwait(false);
-                                // pubDate, WH_endDate and WH_lastmodified are parsed with
-                                // DateTime.Parse, which uses the current culture, and a missing or
-                                // malformed date throws.
+                                // pubDate, WH_endDate and WH_lastmodified are ISO dates, parsed
+                                // whatever the device culture; an item without an end date does not
+                                // end, and any other missing or malformed date throws.
                                 var serviceResults = JsonConvert.DeserializeObject<List<NewsInfoModel>>(json)
                                     .Select(x => new Model.Domain.NewsModel
                                     {
@@ -61,9 +62,9 @@ namespace Talvotec.App.Core.Providers
                                         Title = x.title,
                                         Lead = x.WH_lead,
                                         Content = HtmlFilter(x.content),
-                                        PublicationDate = DateTime.Parse(x.pubDate),
-                                        EndDate = DateTime.Parse(x.WH_endDate),
-                                        LastModifiedDate = DateTime.Parse(x.WH_lastmodified),
+                                        PublicationDate = DateTime.Parse(x.pubDate, CultureInfo.InvariantCulture),
+                                        EndDate = x.WH_endDate != null ? DateTime.Parse(x.WH_endDate, CultureInfo.InvariantCulture) : DateTime.MaxValue,
+                                        LastModifiedDate = DateTime.Parse(x.WH_lastmodified, CultureInfo.InvariantCulture),
                                         AnnouncementType = x.WH_announcementtype,
                                         MessageType = x.WH_messagetype,
                                         Source = x.WH_source,

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Talvotec.App.Core.Enum;
@@ -44,12 +45,15 @@ namespace Talvotec.App.Core.Providers
             {
                 switch (source)
                 {
+                    // External gives the cached list too while it is less than a day old and not
+                    // forced.
                     case Source.Internal:
+                    case Source.External when !forceExternal && Repository.TalvotecData.SelectableSchedulesLastUpdate >= DateTime.Now.AddDays(-1):
                         results = Repository.TalvotecData.SelectableSchedules;
                         break;
                     // The service is called only when forced or when the cached list is more than
-                    // a day old, and only while online and authenticated. In every other External
-                    // case the default branch returns an empty list rather than the cached one.
+                    // a day old, and only while online and authenticated. Otherwise the default
+                    // branch returns an empty list.
                     case Source.External when (forceExternal || (Repository.TalvotecData.SelectableSchedulesLastUpdate < DateTime.Now.AddDays(-1))) && Connectivity.NetworkAccess == NetworkAccess.Internet && Authentication.Instance.Valid:
                         var taskKlas = _scheduleService.GetClasses(Authentication.Instance.AuthHeader);
                         var taskVak = _scheduleService.GetCourses(Authentication.Instance.AuthHeader);
@@ -140,8 +144,8 @@ namespace Talvotec.App.Core.Providers
                 OverrideCacheUpcoming(allSchedulesResults);
 
             // Take(limit) is applied after sorting, so the earliest lessons across all schedules
-            // are the ones that remain.
-            return allSchedulesResults.OrderBy(x => x.Starttijd).ThenBy(x => x.Eindtijd).Take(limit).ToList();
+            // are the ones that remain; a limit of zero keeps them all.
+            return allSchedulesResults.OrderBy(x => x.Starttijd).ThenBy(x => x.Eindtijd).Take(limit > 0 ? limit : int.MaxValue).ToList();
         }
 
         /// <summary>
@@ -212,8 +216,8 @@ namespace Talvotec.App.Core.Providers
                         }
 
                         // Items are ordered by their raw epoch values before conversion.
-                        // Roosterdatum goes through DateTime.Parse, which uses the current
-                        // culture. Several teacher names are joined with ", ", and no teachers
+                        // Roosterdatum is an ISO date, parsed whatever the device culture.
+                        // Several teacher names are joined with ", ", and no teachers
                         // gives an empty string.
                         results = JsonConvert.DeserializeObject<List<ScheduleInfoModel>>(json)
                             .OrderBy(x => x.starttijd).ThenBy(x => x.eindtijd)
@@ -223,7 +227,7 @@ namespace Talvotec.App.Core.Providers
                                 Lokaal = x.lokaal,
                                 Starttijd = ((double)x.starttijd).GetDateFromUnixEpoch(),
                                 Eindtijd = ((double)x.eindtijd).GetDateFromUnixEpoch(),
-                                Roosterdatum = DateTime.Parse(x.roosterdatum),
+                                Roosterdatum = DateTime.Parse(x.roosterdatum, CultureInfo.InvariantCulture),
                                 Commentaar = x.commentaar,
                                 LeerActiviteit = x.leeractiviteit,
                                 PublicatieTekst = x.publicatietekst,
@@ -244,8 +248,7 @@ namespace Talvotec.App.Core.Providers
             }
             catch (JsonException e)
             {
-                // The culture is sent along with the payload and the query values, since date
-                // parsing depends on it.
+                // The device language is sent along with the payload and the query values.
                 AnalyticsManager.TrackError(_logger, e, new Dictionary<string, string>()
                 {
                     {"Json", json},
@@ -348,7 +351,7 @@ namespace Talvotec.App.Core.Providers
                             Lokaal = x.lokaal,
                             Starttijd = ((double)x.starttijd).GetDateFromUnixEpoch(),
                             Eindtijd = ((double)x.eindtijd).GetDateFromUnixEpoch(),
-                            Roosterdatum = DateTime.Parse(x.roosterdatum),
+                            Roosterdatum = DateTime.Parse(x.roosterdatum, CultureInfo.InvariantCulture),
                             Commentaar = x.commentaar,
                             LeerActiviteit = x.leeractiviteit,
                             PublicatieTekst = x.publicatietekst,
@@ -404,11 +407,11 @@ namespace Talvotec.App.Core.Providers
                     // Groepcode can hold several codes separated by commas, with or without a
                     // space. The id must equal one of them exactly. Lessons that have already
                     // ended are excluded.
-                    results = Repository.TalvotecData.ScheduleUpcoming.OrderBy(x => x.Starttijd).ThenBy(x => x.Eindtijd).Where(x => x.Groepcode.Split(new[] { ", ", "," }, StringSplitOptions.RemoveEmptyEntries).Contains(schduleSyntax) && x.Eindtijd > DateTime.Now).Take(limit).ToList();
+                    results = Repository.TalvotecData.ScheduleUpcoming.OrderBy(x => x.Starttijd).ThenBy(x => x.Eindtijd).Where(x => x.Groepcode.Split(new[] { ", ", "," }, StringSplitOptions.RemoveEmptyEntries).Contains(schduleSyntax) && x.Eindtijd > DateTime.Now).Take(limit > 0 ? limit : int.MaxValue).ToList();
                     break;
                 case "Course":
                     // Course ids are matched against Vaknaam, not Vakcode.
-                    results = Repository.TalvotecData.ScheduleUpcoming.OrderBy(x => x.Starttijd).ThenBy(x => x.Eindtijd).Where(x => x.Vaknaam.Split(new[] { ", ", "," }, StringSplitOptions.RemoveEmptyEntries).Contains(schduleSyntax) && x.Eindtijd > DateTime.Now).Take(limit).ToList();
+                    results = Repository.TalvotecData.ScheduleUpcoming.OrderBy(x => x.Starttijd).ThenBy(x => x.Eindtijd).Where(x => x.Vaknaam.Split(new[] { ", ", "," }, StringSplitOptions.RemoveEmptyEntries).Contains(schduleSyntax) && x.Eindtijd > DateTime.Now).Take(limit > 0 ? limit : int.MaxValue).ToList();
                     break;
             }
 

@@ -2,6 +2,7 @@ using Talvotec.App.Core.Enum;
 using Talvotec.App.Core.Helpers;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Talvotec.App.Core.Model.Domain;
@@ -75,7 +76,7 @@ namespace Talvotec.App.Core.Providers
                                 Id = x.id,
                                 Result = (x.result == "") ? x.grade : x.result,
                                 Name = x.description,
-                                Date = x.testdate != null ? DateTime.Parse(x.testdate) : default(DateTime?),
+                                Date = x.testdate != null ? DateTime.Parse(x.testdate, CultureInfo.InvariantCulture) : default(DateTime?),
                                 Abbreviation = x.course.abbr,
                                 Final = x.WH_final,
                                 IsatCode = x.WH_study.isatcode,
@@ -158,7 +159,7 @@ namespace Talvotec.App.Core.Providers
                                 Id = x.id,
                                 Result = (x.result == "") ? x.grade : x.result,
                                 Name = x.description,
-                                TestDate = x.testdate != null ? DateTime.Parse(x.testdate) : default(DateTime?),
+                                TestDate = x.testdate != null ? DateTime.Parse(x.testdate, CultureInfo.InvariantCulture) : default(DateTime?),
                                 CourseName = x.course.name,
                                 Final = x.WH_final,
                                 IsatCode = x.WH_study.isatcode,

@@ -32,8 +32,8 @@ namespace Talvotec.App.Core.Services
         }
 
         /// <summary>
-        /// Returns the raw JSON body, an empty string on ArgumentNullException, or the error body
-        /// of a failed HTTP response.
+        /// Returns the raw JSON body, or an empty string on ArgumentNullException; an HTTP error
+        /// status is reported with the user id and rethrown.
         /// </summary>
         public async Task<string> GetAppSettings(string userId)
         {
@@ -47,9 +47,8 @@ namespace Talvotec.App.Core.Services
             }
             catch (ApiException ex)
             {
-                // An HTTP error status is not reported or thrown here; its response content goes
-                // back to the caller as if it were the result.
-                return ex.Content;
+                ReportError(ex, userId);
+                throw;
             }
             catch (HttpRequestException ex)
             {

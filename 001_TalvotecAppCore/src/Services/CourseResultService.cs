@@ -44,8 +44,7 @@ namespace Talvotec.App.Core.Services
             }
             catch (ApiException ex)
             {
-                // HTTP error statuses are reported and rethrown, unlike AppSettingsService which
-                // returns their content.
+                // HTTP error statuses are reported and rethrown.
                 ReportError(ex, userId, isat, culture);
                 throw;
             }

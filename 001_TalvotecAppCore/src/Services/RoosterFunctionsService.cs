@@ -27,8 +27,8 @@ namespace Talvotec.App.Core.Services
         }
 
         /// <summary>
-        /// Returns raw response text, empty on ArgumentNullException, or the error body for an HTTP
-        /// error status.
+        /// Returns raw response text, or empty on ArgumentNullException; an HTTP error status is
+        /// reported with the user id and rethrown.
         /// </summary>
         public async Task<string> RoosterRegisterAndSendMail(string authHeader, string culture, string userId)
         {
@@ -42,15 +42,14 @@ namespace Talvotec.App.Core.Services
             }
             catch (ApiException ex)
             {
-                // Error statuses come back as content without a report, so callers see them as a
-                // normal string result.
-                return ex.Content;
+                ReportError(ex, userId);
+                throw;
             }
             catch (HttpRequestException ex)
             {
                 ReportError(ex, userId);
-                // Only transport and unexpected failures are reported, with the user id, before
-                // rethrowing.
+                // Transport and unexpected failures are reported the same way, with the user id,
+                // before rethrowing.
                 throw;
             }
             catch (Exception ex)
