@@ -103,6 +103,8 @@ namespace Talvotec.Tests
             // The limit reaches the service as $top; zero gives them all.
             Assert.Equal(new[] { "L1" }, (await App.ScheduleProvider.GetUpcomingActivitiesAsync(Source.External, "Class-T-1A", 1)).Select(x => x.Id));
             Assert.Equal(new[] { "L1", "L2", "L3" }, (await App.ScheduleProvider.GetUpcomingActivitiesAsync(Source.External, new List<string> { "Class-T-1A", "Course-Statistiek" }, 0)).Select(x => x.Id));
+            // The id reaches the service as it is, whatever characters it holds.
+            Assert.Equal(new[] { "L6" }, (await App.ScheduleProvider.GetUpcomingActivitiesAsync(Source.External, "Course-C# Basis", 5)).Select(x => x.Id));
         }
 
         [Fact]

@@ -15,7 +15,8 @@ namespace Talvotec.App.Core.Interfaces {
 
         /// <summary>
         /// The L suffix marks fromTime as a long literal; filtering on end time keeps lessons
-        /// already in progress. The query is sent unescaped, so its extra options ("$top=5") apply.
+        /// already in progress. The query is sent unescaped, so its extra options ("$top=5") apply;
+        /// ScheduleService escapes the ids beforehand.
         /// </summary>
         [QueryUriFormat(UriFormat.Unescaped)]
         [Get("/v2/Klas/{classId}/Les?$orderby=starttijd&$filter=eindtijd gt {fromTime}L&{query}")]

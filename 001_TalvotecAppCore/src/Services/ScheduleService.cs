@@ -91,13 +91,14 @@ namespace Talvotec.App.Core.Services
 
         /// <summary>
         /// fromTime is passed through unchanged as a long; errors carry the class id, start time
-        /// and query.
+        /// and query. The route goes out unescaped for the sake of the query, so the id is escaped
+        /// once more here and reaches the service as it is.
         /// </summary>
         public async Task<string> GetClassActivities(string authHeader, string classId, long fromTime, string query)
         {
             try
             {
-                return await _service.GetClassActivities(authHeader, classId, fromTime, query).ConfigureAwait(false);
+                return await _service.GetClassActivities(authHeader, Uri.EscapeDataString(classId), fromTime, query).ConfigureAwait(false);
             }
             catch (ArgumentNullException)
             {
@@ -127,7 +128,7 @@ namespace Talvotec.App.Core.Services
         {
             try
             {
-                return await _service.GetCourseActivities(authHeader, courseId, fromTime, query).ConfigureAwait(false);
+                return await _service.GetCourseActivities(authHeader, Uri.EscapeDataString(courseId), fromTime, query).ConfigureAwait(false);
             }
             catch (ArgumentNullException)
             {
