@@ -35,8 +35,8 @@ namespace Talvotec.App.Core.Providers
                 {
                     json = await _roosterFunctionsService.RoosterRegisterAndSendMail(Authentication.Instance.AuthHeader, LocalizationHelper.GetDeviceLanguage(), Authentication.Instance.LoggedInUserFullName).ConfigureAwait(false);
                     // The response is read dynamically, and only its msg member is used.
-                    dynamic DeserializeObject = JsonConvert.DeserializeObject(json);
-                    result = DeserializeObject.msg;
+                    dynamic response = JsonConvert.DeserializeObject(json);
+                    result = response.msg;
                 }
                 else
                     result = "No connection";

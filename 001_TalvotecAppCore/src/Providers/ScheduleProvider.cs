@@ -398,7 +398,7 @@ namespace Talvotec.App.Core.Providers
             // Split in two at the first hyphen, as External does: "Class-AB-1" gives "Class" and
             // "AB-1".
             var scheduleType = scheduleId.Split('-')[0];
-            var schduleSyntax = scheduleId.Split('-', 2)[1];
+            var scheduleTypeId = scheduleId.Split('-', 2)[1];
 
             var results = new List<ScheduleModel>();
             switch (scheduleType)
@@ -407,11 +407,11 @@ namespace Talvotec.App.Core.Providers
                     // Groepcode can hold several codes separated by commas, with or without a
                     // space. The id must equal one of them exactly. Lessons that have already
                     // ended are excluded.
-                    results = Repository.TalvotecData.ScheduleUpcoming.OrderBy(x => x.Starttijd).ThenBy(x => x.Eindtijd).Where(x => x.Groepcode.Split(new[] { ", ", "," }, StringSplitOptions.RemoveEmptyEntries).Contains(schduleSyntax) && x.Eindtijd > DateTime.Now).Take(limit > 0 ? limit : int.MaxValue).ToList();
+                    results = Repository.TalvotecData.ScheduleUpcoming.OrderBy(x => x.Starttijd).ThenBy(x => x.Eindtijd).Where(x => x.Groepcode.Split(new[] { ", ", "," }, StringSplitOptions.RemoveEmptyEntries).Contains(scheduleTypeId) && x.Eindtijd > DateTime.Now).Take(limit > 0 ? limit : int.MaxValue).ToList();
                     break;
                 case "Course":
                     // Course ids are matched against Vaknaam, not Vakcode.
-                    results = Repository.TalvotecData.ScheduleUpcoming.OrderBy(x => x.Starttijd).ThenBy(x => x.Eindtijd).Where(x => x.Vaknaam.Split(new[] { ", ", "," }, StringSplitOptions.RemoveEmptyEntries).Contains(schduleSyntax) && x.Eindtijd > DateTime.Now).Take(limit > 0 ? limit : int.MaxValue).ToList();
+                    results = Repository.TalvotecData.ScheduleUpcoming.OrderBy(x => x.Starttijd).ThenBy(x => x.Eindtijd).Where(x => x.Vaknaam.Split(new[] { ", ", "," }, StringSplitOptions.RemoveEmptyEntries).Contains(scheduleTypeId) && x.Eindtijd > DateTime.Now).Take(limit > 0 ? limit : int.MaxValue).ToList();
                     break;
             }
 

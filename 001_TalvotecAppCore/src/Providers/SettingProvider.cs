@@ -228,15 +228,15 @@ namespace Talvotec.App.Core.Providers
                 json = await GetSettingAsync(source, "Setting_Activity_selected").ConfigureAwait(false);
                 if (!json.IsNullOrEmpty())
                 {
-                    var r = JsonConvert.DeserializeObject<List<Schedule>>(json);
-                    foreach (var m in r)
+                    var schedules = JsonConvert.DeserializeObject<List<Schedule>>(json);
+                    foreach (var schedule in schedules)
                     {
-                        var scheduleId = m.type + "-" + m.id;
+                        var scheduleId = schedule.type + "-" + schedule.id;
                         var colorSettingId = "Setting_Activity_activityColor_" + scheduleId;
-                        var schedule = await GetSettingAsync(source, colorSettingId).ConfigureAwait(false);
+                        var color = await GetSettingAsync(source, colorSettingId).ConfigureAwait(false);
                         if (!results.ContainsKey(scheduleId))
                         {
-                            results.Add(scheduleId, schedule);
+                            results.Add(scheduleId, color);
                         }
                     }
                 }
@@ -266,15 +266,15 @@ namespace Talvotec.App.Core.Providers
                 json = await GetSettingAsync(source, "Setting_Activity_selected").ConfigureAwait(false);
                 if (!json.IsNullOrEmpty())
                 {
-                    var r = JsonConvert.DeserializeObject<List<Schedule>>(json);
-                    foreach (var m in r)
+                    var schedules = JsonConvert.DeserializeObject<List<Schedule>>(json);
+                    foreach (var schedule in schedules)
                     {
-                        var scheduleId = m.type + "-" + m.id;
+                        var scheduleId = schedule.type + "-" + schedule.id;
                         var visibilitySettingId = "Setting_Activity_showActivity_" + scheduleId;
-                        var schedule = await GetSettingAsync(source, visibilitySettingId).ConfigureAwait(false);
+                        var visible = await GetSettingAsync(source, visibilitySettingId).ConfigureAwait(false);
                         if (!results.ContainsKey(scheduleId))
                         {
-                            results.Add(scheduleId, schedule == "true" ? true : false);
+                            results.Add(scheduleId, visible == "true");
                         }
                     }
                 }
