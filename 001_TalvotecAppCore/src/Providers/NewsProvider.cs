@@ -56,7 +56,7 @@ namespace Talvotec.App.Core.Providers
                                 // whatever the device culture; an item without an end date does not
                                 // end, and any other missing or malformed date throws.
                                 var serviceResults = JsonConvert.DeserializeObject<List<NewsInfoModel>>(json)
-                                    .Select(x => new Model.Domain.NewsModel
+                                    .Select(x => new NewsModel
                                     {
                                         Id = x.id,
                                         Title = x.title,

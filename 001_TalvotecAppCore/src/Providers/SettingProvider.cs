@@ -181,7 +181,7 @@ namespace Talvotec.App.Core.Providers
             var json = string.Empty;
             try
             {
-                json = await GetSettingAsync(source, "Setting_Activity_selected").ConfigureAwait(false); ;
+                json = await GetSettingAsync(source, "Setting_Activity_selected").ConfigureAwait(false);
                 if (!json.IsNullOrEmpty())
                 {
                     results = JsonConvert.DeserializeObject<List<SelectedSchedule>>(json);

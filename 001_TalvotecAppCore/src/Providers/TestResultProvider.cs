@@ -23,7 +23,7 @@ namespace Talvotec.App.Core.Providers
     public class TestResultProvider
     {
         private readonly TestResultService _testresultService;
-        private readonly Microsoft.Extensions.Logging.ILogger<TestResultProvider> _logger = ApplicationInsights.GetLoggerFactory().CreateLogger<TestResultProvider>();
+        private readonly ILogger<TestResultProvider> _logger = ApplicationInsights.GetLoggerFactory().CreateLogger<TestResultProvider>();
 
         public TestResultProvider(TestResultService testresultService)
         {

@@ -21,7 +21,7 @@ namespace Talvotec.App.Core.Providers
     public class UserInfoProvider
     {
         private readonly UserInfoService _userInfoService;
-        private readonly Microsoft.Extensions.Logging.ILogger<UserInfoProvider> _logger = ApplicationInsights.GetLoggerFactory().CreateLogger<UserInfoProvider>();
+        private readonly ILogger<UserInfoProvider> _logger = ApplicationInsights.GetLoggerFactory().CreateLogger<UserInfoProvider>();
 
         public UserInfoProvider(UserInfoService userInfoService)
         {

@@ -17,7 +17,7 @@ namespace Talvotec.App.Core.Storage
     public static class Repository
     {
         private static readonly ILogger _logger = ApplicationInsights.GetLoggerFactory()
-            .CreateLogger($"{nameof(Repository)}");
+            .CreateLogger(nameof(Repository));
 
         /// <summary>
         /// Starts empty so readers never see null before InitAppCache runs or when loading fails.
