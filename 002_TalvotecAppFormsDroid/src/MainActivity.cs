@@ -77,14 +77,14 @@ namespace Talvotec.App.Forms.Droid
 
             // From API 30 SetDecorFitsSystemWindows(false) replaces the deprecated visibility
             // flags, so the older branch is skipped.
-            if ((int)Build.VERSION.SdkInt >= 30)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.R)
             {
                 // Android 11 and later
                 Window.SetDecorFitsSystemWindows(false);
                 return;
             }
 
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 // Android 5-10: Set system UI visibility flags
                 Window.DecorView.SystemUiVisibility = (StatusBarVisibility)(
