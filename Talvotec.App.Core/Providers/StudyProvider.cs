@@ -54,7 +54,7 @@ namespace Talvotec.App.Core.Providers
                         }
                         // This runs even when the response is empty. In that case the cache is
                         // replaced by an empty list, which removes all studies stored locally.
-                        MergeStudiesInCache(results);
+                        ReplaceStudiesInCache(results);
                         break;
                     default:
                         results = new List<StudyModel>();
@@ -86,9 +86,9 @@ namespace Talvotec.App.Core.Providers
         }
 
         /// <summary>
-        /// Merge studies into cache
+        /// Replace the cached studies
         /// </summary>
-        void MergeStudiesInCache(List<StudyModel> serviceResults)
+        void ReplaceStudiesInCache(List<StudyModel> serviceResults)
         {
             TalvotecData.Studies = serviceResults;
             Repository.SaveAppCache();

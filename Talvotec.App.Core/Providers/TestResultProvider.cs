@@ -85,7 +85,7 @@ namespace Talvotec.App.Core.Providers
 
                             // Replaces the whole cached list with the latest fetch and saves it
                             // to storage, like the per-course cache.
-                            MergeLastTestResultsInCache(results);
+                            ReplaceLastTestResultsInCache(results);
                         }
                         break;
                     default:
@@ -120,7 +120,7 @@ namespace Talvotec.App.Core.Providers
             return TalvotecData.LastTestResults.Take(limit).ToList();
         }
 
-        private void MergeLastTestResultsInCache(List<LastTestResultModel> serviceResults)
+        private void ReplaceLastTestResultsInCache(List<LastTestResultModel> serviceResults)
         {
             TalvotecData.LastTestResults = serviceResults;
             Repository.SaveAppCache();
